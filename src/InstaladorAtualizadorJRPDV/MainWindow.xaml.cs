@@ -409,15 +409,13 @@ namespace InstaladorAtualizadorJRPDV
                         var proc = new Process();
                         proc.StartInfo = startInfo;
                         proc.Start();
-                        var result = proc.StandardOutput.ReadToEnd();
-                        UpdateRichText(result);
+                        proc.WaitForExit();
 
                         var startInfo2 = new ProcessStartInfo(_pathProcessaSisWebOdbc64vcredist);
                         var proc2 = new Process();
                         proc2.StartInfo = startInfo2;
                         proc2.Start();
-                        var result2 = proc2.StandardOutput.ReadToEnd();
-                        UpdateRichText(result2);
+                        proc2.WaitForExit();
 
                         if (Directory.Exists(@"c:\windows\syswow64"))
                         {
