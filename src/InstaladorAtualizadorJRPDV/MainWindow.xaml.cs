@@ -263,20 +263,30 @@ namespace InstaladorAtualizadorJRPDV
             {
                 // Open document
                 fileName = dlg.FileName;
-                UpdateRichText("Realizando unzip dos arquivos");
+                try
+                {
+                    UpdateRichText("Realizando unzip dos arquivos");
 
-                var taskUnzip = Task.Run(() => ExecuteExtractionAsync(fileName, _directoryDownload));
-                await taskUnzip;
+                    if (Directory.Exists(_directoryDownloadFolder))
+                        Directory.Delete(_directoryDownloadFolder, true);
 
-                RichTextBoxMain.Document.Blocks.Clear();
-                UpdateRichText("Unzip dos arquivos realizado com sucesso.");
-                UpdateRichText("Realizando a transferencia do JRSYSTEM e instalação do JRPDV/TEC");
+                    var taskUnzip = Task.Run(() => ExecuteExtractionAsync(fileName, _directoryDownload));
+                    await taskUnzip;
 
-                var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsync());
-                await taskCopy;
+                    RichTextBoxMain.Document.Blocks.Clear();
+                    UpdateRichText("Unzip dos arquivos realizado com sucesso.");
+                    UpdateRichText("Realizando a transferencia do JRSYSTEM e instalação do JRPDV/TEC");
 
-                RichTextBoxMain.Document.Blocks.Clear();
-                UpdateRichText("Sistema instalado com sucesso!");
+                    var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsync());
+                    await taskCopy;
+
+                    RichTextBoxMain.Document.Blocks.Clear();
+                    UpdateRichText("Sistema instalado com sucesso!");
+                }
+                catch (Exception e)
+                {
+                    UpdateRichText(e.Message);
+                }
             }
         }
 
@@ -286,7 +296,7 @@ namespace InstaladorAtualizadorJRPDV
         }
         internal void ExecuteCopiaEInstalacaoAsync()
         {
-            Directory.Move(_directoryDownloadFolderJrSystem, _pathJrsystemRaiz);
+            Microsoft.VisualBasic.FileIO.FileSystem.MoveDirectory(_directoryDownloadFolderJrSystem, _pathJrsystemRaiz);
             var shell = (IWshRuntimeLibrary.WshShell)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8")));
             var shortcut = shell.CreateShortcut(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\VALLAREN FRENTE CAIXA.lnk") as IWshRuntimeLibrary.IWshShortcut;
             shortcut.Arguments = "";
@@ -316,7 +326,7 @@ namespace InstaladorAtualizadorJRPDV
             }
             else
             {
-                Directory.Move(_directoryDownloadFolderEcf, _pathMySqlDataRaizBanco);
+                Microsoft.VisualBasic.FileIO.FileSystem.MoveDirectory(_directoryDownloadFolderEcf, _pathMySqlDataRaizBanco);
             }
         }
         private async void ButtonInstalarPrograma_OnClick(object sender, RoutedEventArgs e)
@@ -335,7 +345,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "http://downloads.example/JRPDVREF.zip", _directoryDownloadFile);
+                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/JRPDVREF.zip", _directoryDownloadFile);
 
                 donwloadFile.DoDownloadFile();
             }
@@ -427,7 +437,7 @@ namespace InstaladorAtualizadorJRPDV
                                     MessageBoxButton.YesNo,
                                     MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
                             {
-                                Process.Start(@"c:/windows/syswow64/odbcad32.exe");
+                                Process.Start(@"c:/windows/system32/odbcad32.exe");
                                 MessageBox.Show(
                                     @"Caro Técnico, " +
                                     "\n" +
@@ -505,7 +515,7 @@ namespace InstaladorAtualizadorJRPDV
                                     MessageBoxButton.YesNo,
                                     MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
                             {
-                                Process.Start(@"c:/windows/syswow64/odbcad32.exe");
+                                Process.Start(@"c:/windows/system32/odbcad32.exe");
                                 MessageBox.Show(
                                     @"Caro Técnico, " +
                                     "\n" +
@@ -568,7 +578,7 @@ namespace InstaladorAtualizadorJRPDV
         }
         internal void ExecuteCopiaEInstalacaoAsyncWebService()
         {
-            Directory.Move(_directoryDownloadFolderProcessaSisWeb, _pathProcessaSisWeb);
+            Microsoft.VisualBasic.FileIO.FileSystem.MoveDirectory(_directoryDownloadFolderProcessaSisWeb, _pathProcessaSisWeb);
         }
 
         internal void ExecuteHabilitaIss()
@@ -648,7 +658,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "http://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
+                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
 
                 donwloadFile.DoDownloadFileWebService();
             }
@@ -719,7 +729,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "http://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
+                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
 
                 donwloadFile.DoDownloadFileWebServiceUpdate();
             }
@@ -745,7 +755,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "http://downloads.example/JRPDVREF.zip", _pathJrsystemRaizDownloadFile);
+                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/JRPDVREF.zip", _pathJrsystemRaizDownloadFile);
 
                 donwloadFile.DoDownloadFileUpdate();
             }

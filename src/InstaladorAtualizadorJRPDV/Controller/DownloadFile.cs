@@ -59,6 +59,7 @@ namespace InstaladorAtualizadorJRPDV.Controller
                 }
             };
 
+            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
             webClient.DownloadFileAsync(new Uri(_url), _path);
         }
     }
