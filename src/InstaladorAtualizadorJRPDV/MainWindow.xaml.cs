@@ -345,9 +345,9 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/JRPDVREF.zip", _directoryDownloadFile);
+                var downloadFile = new Controller.DownloadFile(this, "https://downloads.example/JRPDVREF.zip", _directoryDownloadFile);
 
-                donwloadFile.DoDownloadFile();
+                downloadFile.DoDownloadFile();
             }
             catch (Exception exception)
             {
@@ -658,9 +658,9 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
+                var downloadFile = new Controller.DownloadFile(this, "https://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
 
-                donwloadFile.DoDownloadFileWebService();
+                downloadFile.DoDownloadFileWebService();
             }
             catch (Exception exception)
             {
@@ -729,9 +729,9 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
+                var downloadFile = new Controller.DownloadFile(this, "https://downloads.example/PROCESSASISWEB.zip", _directoryDownloadFileProcessaSisWeb);
 
-                donwloadFile.DoDownloadFileWebServiceUpdate();
+                downloadFile.DoDownloadFileWebServiceUpdate();
             }
             catch (Exception exception)
             {
@@ -755,9 +755,9 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Arquivos verificados...");
                 UpdateRichText("Realizando download dos arquivos do sistema...");
 
-                var donwloadFile = new Controller.DownloadFile(this, "https://downloads.example/JRPDVREF.zip", _pathJrsystemRaizDownloadFile);
+                var downloadFile = new Controller.DownloadFile(this, "https://downloads.example/JRPDVREF.zip", _pathJrsystemRaizDownloadFile);
 
-                donwloadFile.DoDownloadFileUpdate();
+                downloadFile.DoDownloadFileUpdate();
             }
             catch (Exception exception)
             {
