@@ -862,7 +862,7 @@ namespace InstaladorAtualizadorJRPDV
             if (Directory.Exists(_pathJrsystemPdvRaiz))
             {
                 var dir = _pathJrsystemPdvRaiz + "Backup" + DateTime.Now.ToString("ddMMyyyyHHmm");
-                var path = Directory.CreateDirectory(dir);
+                Directory.CreateDirectory(dir);
                 IEnumerable<FileInfo> fi2 = Directory.EnumerateFiles(_pathJrsystemPdvRaiz, "*.*").Select(path2 => new FileInfo(path2));
 
                 foreach (var fileInfo in fi2)
@@ -874,7 +874,7 @@ namespace InstaladorAtualizadorJRPDV
             if (Directory.Exists(_pathJrsystemPdvTecnicoRaiz))
             {
                 var dir = _pathJrsystemPdvTecnicoRaiz + "Backup" + DateTime.Now.ToString("ddMMyyyyHHmm");
-                var path = Directory.CreateDirectory(dir);
+                Directory.CreateDirectory(dir);
                 IEnumerable<FileInfo> fi2 = Directory.EnumerateFiles(_pathJrsystemPdvTecnicoRaiz, "*.*").Select(path2 => new FileInfo(path2));
 
                 foreach (var fileInfo in fi2)
