@@ -863,7 +863,7 @@ namespace InstaladorAtualizadorJRPDV
             {
                 var dir = _pathJrsystemPdvRaiz + "Backup" + DateTime.Now.ToString("ddMMyyyyHHmm");
                 Directory.CreateDirectory(dir);
-                IEnumerable<FileInfo> fi2 = Directory.EnumerateFiles(_pathJrsystemPdvRaiz, "*.*").Select(path2 => new FileInfo(path2));
+                IEnumerable<FileInfo> fi2 = Directory.EnumerateFiles(_pathJrsystemPdvRaiz, "*.*").Select(path => new FileInfo(path));
 
                 foreach (var fileInfo in fi2)
                 {
@@ -875,7 +875,7 @@ namespace InstaladorAtualizadorJRPDV
             {
                 var dir = _pathJrsystemPdvTecnicoRaiz + "Backup" + DateTime.Now.ToString("ddMMyyyyHHmm");
                 Directory.CreateDirectory(dir);
-                IEnumerable<FileInfo> fi2 = Directory.EnumerateFiles(_pathJrsystemPdvTecnicoRaiz, "*.*").Select(path2 => new FileInfo(path2));
+                IEnumerable<FileInfo> fi2 = Directory.EnumerateFiles(_pathJrsystemPdvTecnicoRaiz, "*.*").Select(path => new FileInfo(path));
 
                 foreach (var fileInfo in fi2)
                 {
@@ -884,14 +884,14 @@ namespace InstaladorAtualizadorJRPDV
             }
 
 
-            IEnumerable<FileInfo> fi = Directory.EnumerateFiles(_pathJrsystemRaizDownloadFolderJrSystemJrpdv, "*.*").Select(path2 => new FileInfo(path2));
+            IEnumerable<FileInfo> fi = Directory.EnumerateFiles(_pathJrsystemRaizDownloadFolderJrSystemJrpdv, "*.*").Select(path => new FileInfo(path));
 
             foreach (var fileInfo in fi)
             {
                 fileInfo.MoveTo(Path.Combine(_pathJrsystemPdvRaiz, fileInfo.Name));
             }
 
-            IEnumerable<FileInfo> fiTec = Directory.EnumerateFiles(_pathJrsystemRaizDownloadFolderJrSystemJrpdvTec, "*.*").Select(path2 => new FileInfo(path2));
+            IEnumerable<FileInfo> fiTec = Directory.EnumerateFiles(_pathJrsystemRaizDownloadFolderJrSystemJrpdvTec, "*.*").Select(path => new FileInfo(path));
 
             foreach (var fileInfo in fiTec)
             {
