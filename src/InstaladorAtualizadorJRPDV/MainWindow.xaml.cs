@@ -187,22 +187,19 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Download de aquivos de sistema realizado com sucesso!");
                 UpdateRichText("Realizando unzip dos arquivos");
 
-                var taskUnzip = Task.Run(() => ExecuteExtractionAsync(_directoryDownloadFile, _directoryDownload));
-                await taskUnzip;
+                await Task.Run(() => ExecuteExtractionAsync(_directoryDownloadFile, _directoryDownload));
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Unzip dos arquivos realizado com sucesso.");
                 UpdateRichText("Realizando a transferencia do JRSYSTEM e instalação do JRPDV/TEC");
 
-                var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsync());
-                await taskCopy;
+                await Task.Run(() => ExecuteCopiaEInstalacaoAsync());
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Sistema instalado com sucesso!");
                 UpdateRichText("Fazendo copia do ECF DB");
 
-                var taskCopyEcfDataBase = Task.Run(() => ExecuteCopiaEInstalacaoDataBaseAsync());
-                await taskCopyEcfDataBase;
+                await Task.Run(() => ExecuteCopiaEInstalacaoDataBaseAsync());
 
                 UpdateRichText("Sistema instalado completamente.");
 
@@ -270,15 +267,13 @@ namespace InstaladorAtualizadorJRPDV
                     if (Directory.Exists(_directoryDownloadFolder))
                         Directory.Delete(_directoryDownloadFolder, true);
 
-                    var taskUnzip = Task.Run(() => ExecuteExtractionAsync(fileName, _directoryDownload));
-                    await taskUnzip;
+                    await Task.Run(() => ExecuteExtractionAsync(fileName, _directoryDownload));
 
                     RichTextBoxMain.Document.Blocks.Clear();
                     UpdateRichText("Unzip dos arquivos realizado com sucesso.");
                     UpdateRichText("Realizando a transferencia do JRSYSTEM e instalação do JRPDV/TEC");
 
-                    var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsync());
-                    await taskCopy;
+                    await Task.Run(() => ExecuteCopiaEInstalacaoAsync());
 
                     RichTextBoxMain.Document.Blocks.Clear();
                     UpdateRichText("Sistema instalado com sucesso!");
@@ -337,9 +332,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Inicializando processo de instalação do sistema...");
                 UpdateRichText("Verificando arquivos e diretorios...");
 
-                Action action = ExecuteVerificationAsync;
-                Task taskVerification = Task.Run(action);
-                await taskVerification;
+                await Task.Run(ExecuteVerificationAsync);
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Arquivos verificados...");
@@ -381,15 +374,13 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Download de aquivos de sistema realizado com sucesso!");
                 UpdateRichText("Realizando unzip dos arquivos");
 
-                var taskUnzip = Task.Run(() => ExecuteExtractionAsyncWebService(_directoryDownloadFileProcessaSisWeb, _directoryDownloadProcessaSisWeb));
-                await taskUnzip;
+                await Task.Run(() => ExecuteExtractionAsyncWebService(_directoryDownloadFileProcessaSisWeb, _directoryDownloadProcessaSisWeb));
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Unzip dos arquivos realizado com sucesso.");
                 UpdateRichText("Realizando a transferencia do WebService para a pasta raiz");
 
-                var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsyncWebService());
-                await taskCopy;
+                await Task.Run(() => ExecuteCopiaEInstalacaoAsyncWebService());
 
                 UpdateRichText("Transferencia do WebService para a pasta raiz realizado com sucesso.");
 
@@ -407,8 +398,7 @@ namespace InstaladorAtualizadorJRPDV
                     t.Priority = ThreadPriority.AboveNormal;
                     t.Start();
 
-                    var taskExec = Task.Run(() => ExecuteHabilitaIssPoolWindows10());
-                    await taskExec;
+                    await Task.Run(() => ExecuteHabilitaIssPoolWindows10());
                     t.Abort();
 
                     UpdateRichText("Habilitações Realizadas com sucesso!");
@@ -485,8 +475,7 @@ namespace InstaladorAtualizadorJRPDV
                     t.Priority = ThreadPriority.AboveNormal;
                     t.Start();
 
-                    var taskExec = Task.Run(() => ExecuteHabilitaIss());
-                    await taskExec;
+                    await Task.Run(() => ExecuteHabilitaIss());
                     t.Abort();
 
                     UpdateRichText("Realizando a habilitação do POOL netframework4.0 no WINDOWS 7");
@@ -497,8 +486,7 @@ namespace InstaladorAtualizadorJRPDV
                     t2.Priority = ThreadPriority.AboveNormal;
                     t2.Start();
 
-                    var taskExec2 = Task.Run(() => ExecuteHabilitaPool());
-                    await taskExec2;
+                    await Task.Run(() => ExecuteHabilitaPool());
                     t2.Abort();
 
                     UpdateRichText("Habilitações Realizadas com sucesso!");
@@ -650,9 +638,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Inicializando processo de instalação do webservice...");
                 UpdateRichText("Verificando arquivos e diretorios...");
 
-                Action action = ExecuteVerificationProcessaSisAsync;
-                Task taskVerification = Task.Run(action);
-                await taskVerification;
+                await Task.Run(ExecuteVerificationProcessaSisAsync);
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Arquivos verificados...");
@@ -676,15 +662,13 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Download de aquivos de sistema realizado com sucesso!");
                 UpdateRichText("Realizando unzip dos arquivos");
 
-                var taskUnzip = Task.Run(() => ExecuteExtractionAsyncWebService(_directoryDownloadFileProcessaSisWeb, _directoryDownloadProcessaSisWeb));
-                await taskUnzip;
+                await Task.Run(() => ExecuteExtractionAsyncWebService(_directoryDownloadFileProcessaSisWeb, _directoryDownloadProcessaSisWeb));
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Unzip dos arquivos realizado com sucesso.");
                 UpdateRichText("Realizando a transferencia do WebService para a pasta raiz");
 
-                var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsyncWebService());
-                await taskCopy;
+                await Task.Run(() => ExecuteCopiaEInstalacaoAsyncWebService());
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Sistema Atualizado completamente.");
@@ -721,9 +705,7 @@ namespace InstaladorAtualizadorJRPDV
                     MessageBoxButton.OK,
                     MessageBoxImage.Asterisk);
 
-                Action action = ExecuteVerificationProcessaSisAsync;
-                Task taskVerification = Task.Run(action);
-                await taskVerification;
+                await Task.Run(ExecuteVerificationProcessaSisAsync);
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Arquivos verificados...");
@@ -747,9 +729,7 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Inicializando processo de atualização do JRPDV...");
                 UpdateRichText("Verificando arquivos e diretorios...");
 
-                Action action = ExecuteVerificationJrpdvAsync;
-                Task taskVerification = Task.Run(action);
-                await taskVerification;
+                await Task.Run(ExecuteVerificationJrpdvAsync);
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Arquivos verificados...");
@@ -818,15 +798,13 @@ namespace InstaladorAtualizadorJRPDV
                 UpdateRichText("Download de aquivos de sistema realizado com sucesso!");
                 UpdateRichText("Realizando unzip dos arquivos");
 
-                var taskUnzip = Task.Run(() => ExecuteExtractionAsyncUpdate(_pathJrsystemRaizDownloadFile, _pathJrsystemRaizDownload));
-                await taskUnzip;
+                await Task.Run(() => ExecuteExtractionAsyncUpdate(_pathJrsystemRaizDownloadFile, _pathJrsystemRaizDownload));
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Unzip dos arquivos realizado com sucesso.");
                 UpdateRichText("Realizando a atualização do JRPDV/TEC");
 
-                var taskCopy = Task.Run(() => ExecuteCopiaEInstalacaoAsyncUpdate());
-                await taskCopy;
+                await Task.Run(() => ExecuteCopiaEInstalacaoAsyncUpdate());
 
                 RichTextBoxMain.Document.Blocks.Clear();
                 UpdateRichText("Sistema atualizado com sucesso!");
